@@ -348,7 +348,8 @@ namespace WELROFEN.Controller
         }
 
         /// <summary>
-        /// Scaled by the same blood and sex factors that ComputeLeadingPower uses, then rounded up.
+        /// Scaled by its own blood and sex factors, GetBloodTakeControlOfSex and
+        /// GetSexTakeControlOfSex, then rounded up.
         /// </summary>
         private int ComputeTakeControlOfSex(InputData selfData, InputData partnerData)
         {
@@ -356,9 +357,9 @@ namespace WELROFEN.Controller
             int loveNum2 = DBUtil.GetLoveNum(partnerData.BirthDatetime.Year, partnerData.BirthDatetime.Month, partnerData.BirthDatetime.Day);
             float takeControlOfSex = DBManager.GetTakeControlOfSex(loveNum1, loveNum2);
 
-            float bloodLeadingPower = DBManager.GetBloodLeadingPower(selfData.BloodType, partnerData.BloodType);
-            float sexLeadingPower = DBManager.GetSexLeadingPower(selfData.SexType, partnerData.SexType);
-            return Mathf.CeilToInt(takeControlOfSex * bloodLeadingPower * sexLeadingPower);
+            float bloodTakeControlOfSex = DBManager.GetBloodTakeControlOfSex(selfData.BloodType, partnerData.BloodType);
+            float sexTakeControlOfSex = DBManager.GetSexTakeControlOfSex(selfData.SexType, partnerData.SexType);
+            return Mathf.CeilToInt(takeControlOfSex * bloodTakeControlOfSex * sexTakeControlOfSex);
         }
 
         private string ComputeMaturity(InputData selfData, InputData partnerData)
