@@ -96,7 +96,8 @@ namespace Player.Scenes
             return view;
         }
 
-        private static MassivePickerScrollRect Column(string name, ExampleDatePicker picker, int column, int count)
+        // A column of the date picker (also MariageScene's): its items are made from the inactive Item template under it.
+        internal static MassivePickerScrollRect Column(string name, ExampleDatePicker picker, int column, int count)
         {
             MassivePickerScrollRect m = Kit.Obj<MassivePickerScrollRect>(name, picker.transform);
             m.itemCount = count;

@@ -87,9 +87,9 @@ namespace Player.Scenes
             ExampleDatePicker picker = Kit.Obj<ExampleDatePicker>("DatePicker", holder.transform);
             Kit.Set(c, "datePicker", picker);
             Kit.Set(v, "datePickerAnimation", Kit.Anim(picker.gameObject, "DatePickerAppears"));
-            Kit.Set(picker, "m_DayPickerScrollRect", Column("Year", picker, 0, 107));
-            Kit.Set(picker, "m_HourPickerScrollRect", Column("Month", picker, 1, 12));
-            Kit.Set(picker, "m_MinutePickerScrollRect", Column("Day", picker, 2, 31));
+            Kit.Set(picker, "m_DayPickerScrollRect", InputSceneBuilder.Column("Year", picker, 0, 107));
+            Kit.Set(picker, "m_HourPickerScrollRect", InputSceneBuilder.Column("Month", picker, 1, 12));
+            Kit.Set(picker, "m_MinutePickerScrollRect", InputSceneBuilder.Column("Day", picker, 2, 31));
             Kit.Button("PickerCancelButton", picker.transform, c.OnCancelDatePicker);
             Kit.Button("PickerOkButton", picker.transform, c.OnValidDatePicker);
             holder.SetActive(false);
@@ -119,18 +119,6 @@ namespace Player.Scenes
             Kit.Set(v, field, p);
             p.SetActive(false);
             return p.transform;
-        }
-
-        // A column of the picker: its items are made from the inactive Item template under it.
-        private static MassivePickerScrollRect Column(string name, ExampleDatePicker picker, int column, int count)
-        {
-            MassivePickerScrollRect m = Kit.Obj<MassivePickerScrollRect>(name, picker.transform);
-            m.itemCount = count;
-            m.columnIndex = column;
-            m.itemSource = Kit.Text("Item", m.transform).gameObject;
-            m.itemSource.SetActive(false);
-            m.onSelectItem.AddListener(picker.OnSelectItem);
-            return m;
         }
     }
 }

@@ -169,6 +169,8 @@ namespace WELROFEN.View
 
             SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_9, false, false);
 
+            // The rows of an earlier reading are removed, so the list holds only this one's pairs.
+            if (mariageListItemViewList != null) { mariageListItemViewList.ForEach(x => Destroy(x.gameObject)); }
             mariageListItemViewList = new List<MariageListItemView>();
             for (var i = 0; i < olderlist.Count && i < youngerlist.Count; i++)
             {
