@@ -174,8 +174,9 @@ namespace Tests
             Assert.True(Masked);
             App.Do("wait 1");
             Assert.True(On("InfoPopup") && !Masked);
-            Assert.Contains("open URL https://wiki.dengekionline.com/cross-summoner/", App.Do("tap SnsText"));
-            Assert.Contains("open URL http://placeholder.co.jp/", App.Do("tap Link2Text"));
+            TitleView view = App.Find<TitleView>();
+            Assert.Contains("open URL " + view.SnsUrl, App.Do("tap SnsText"));
+            Assert.Contains("open URL " + view.Link2Url, App.Do("tap Link2Text"));
             App.Do("click DeleteDataButton", "wait 2");
             Assert.False(File.Exists(SaveFile));
             Assert.True(On("BeforeButtonGroup") && !On("AfterButtonGroup") && !On("InfoPopup"));
