@@ -106,7 +106,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
+                    bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true);
                     if (!serialized || f.IsStatic || f.IsInitOnly || f.GetValue(c) != null)
                     {
                         continue;
