@@ -9,6 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using WELROFEN.Controller;
 using WELROFEN.Data;
+using WELROFEN.Model;
 using WELROFEN.Util;
 using WELROFEN.View;
 using Xunit;
@@ -266,6 +267,28 @@ namespace Tests
             Assert.Equal("70", Kit.Get<Text>(view, "loveRateText").text);
             r.loveComment = "one two three";
             Assert.Throws<IndexOutOfRangeException>(() => view.SetUI(r));
+        }
+
+        [Fact]
+        public void FusedHeartsGetTheSpriteOfTheirColoursInEitherOrder()
+        {
+            AnimationController game = Kit.Obj("game", root.transform, false).AddComponent<AnimationController>();
+            string[] names = { "Blue", "Pink", "Yellow", "Green", "Orange", "Purple" };
+            Kit.Set(game, "heartFusionSprite", names.Select(n => new Sprite(n)).ToArray());
+            System.Reflection.MethodInfo fuse = typeof(AnimationController).GetMethod("SetHeartFusionColor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Func<DragHeart.DragHeartColor, DragHeart.DragHeartColor, string> sprite = (a, b) =>
+            {
+                DragHeart first = Kit.Obj<DragHeart>("a", root.transform);
+                DragHeart second = Kit.Obj<DragHeart>("b", root.transform);
+                first.color = a;
+                second.color = b;
+                return ((Sprite)fuse.Invoke(game, new object[] { first, second })).name;
+            };
+            Assert.Equal("Purple", sprite(DragHeart.DragHeartColor.Blue, DragHeart.DragHeartColor.Pink));
+            Assert.Equal("Orange", sprite(DragHeart.DragHeartColor.Yellow, DragHeart.DragHeartColor.Pink));
+            Assert.Equal("Green", sprite(DragHeart.DragHeartColor.Yellow, DragHeart.DragHeartColor.Blue));
+            Assert.Equal("Green", sprite(DragHeart.DragHeartColor.Blue, DragHeart.DragHeartColor.Yellow));
+            Assert.Equal("Yellow", sprite(DragHeart.DragHeartColor.Yellow, DragHeart.DragHeartColor.Yellow));
         }
     }
 }

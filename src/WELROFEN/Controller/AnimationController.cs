@@ -242,11 +242,12 @@ namespace WELROFEN.Controller
         }
 
         /// <summary>
-        /// Only the listed order of each pair matches. For example, Pink then Blue gives Purple,
-        /// but Blue then Pink falls through to the Pink sprite.
+        /// The pair is put in DragHeartColor order first, so Pink and Blue give Purple whichever
+        /// heart touched first.
         /// </summary>
         private Sprite SetHeartFusionColor(DragHeart dh, DragHeart other)
         {
+            if (dh.color > other.color) { var first = other; other = dh; dh = first; }
             if (dh.color == DragHeart.DragHeartColor.Pink && other.color == DragHeart.DragHeartColor.Pink)
             {
                 return heartFusionSprite[((int)HeartFusionColor.Pink)];
