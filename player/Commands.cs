@@ -162,7 +162,7 @@ namespace Player
             {
                 if (m is IPointerClickHandler h && !(m is Toggle) && m.enabled)
                 {
-                    h.OnPointerClick(Event(t.gameObject, Vector2.zero));
+                    h.OnPointerClick(Event(Vector2.zero));
                 }
             }
         }
@@ -206,7 +206,7 @@ namespace Player
             return new Vector2(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
         }
 
-        private static PointerEventData Event(GameObject go, Vector2 position)
+        private static PointerEventData Event(Vector2 position)
         {
             PointerEventData e = new PointerEventData(EventSystem.current);
             e.position = position;
@@ -244,7 +244,7 @@ namespace Player
             GameObject go = t.gameObject;
             Vector2 pos = ScreenPos(go);
             EngineHost.SetPointer(pos, true);
-            PointerEventData e = Event(go, pos);
+            PointerEventData e = Event(pos);
             Send<IPointerDownHandler>(go, e, (h, d) => h.OnPointerDown(d));
             Send<IPointerUpHandler>(go, e, (h, d) => h.OnPointerUp(d));
             Send<IPointerClickHandler>(go, e, (h, d) => h.OnPointerClick(d));
@@ -264,13 +264,13 @@ namespace Player
             Vector2 pos = ScreenPos(go);
             Vector2 step = new Vector2(dx / steps, dy / steps);
             EngineHost.SetPointer(pos, true);
-            Send<IBeginDragHandler>(go, Event(go, pos), (h, d) => h.OnBeginDrag(d));
+            Send<IBeginDragHandler>(go, Event(pos), (h, d) => h.OnBeginDrag(d));
             Frame();
             for (int i = 0; i < steps && go != null; i++)
             {
                 pos += step;
                 EngineHost.SetPointer(pos, true);
-                PointerEventData e = Event(go, pos);
+                PointerEventData e = Event(pos);
                 e.delta = step;
                 Send<IDragHandler>(go, e, (h, d) => h.OnDrag(d));
                 Frame();
@@ -278,7 +278,7 @@ namespace Player
             EngineHost.SetPointer(pos, false);
             if (go != null)
             {
-                Send<IEndDragHandler>(go, Event(go, pos), (h, d) => h.OnEndDrag(d));
+                Send<IEndDragHandler>(go, Event(pos), (h, d) => h.OnEndDrag(d));
             }
         }
     }

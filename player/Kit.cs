@@ -54,45 +54,40 @@ namespace Player
         public static void Set(object target, string field, object value)
         {
             FieldInfo f = Field(target.GetType(), field);
-            Type ft = f.FieldType;
-            if (value != null && !ft.IsInstanceOfType(value))
+            f.SetValue(target, As(value, f.FieldType));
+        }
+
+        // The value as a field of that type takes it, as the inspector links it: a GameObject gives its
+        // component, a component its GameObject or a component beside it, an array each of its elements;
+        // numbers are converted.
+        private static object As(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value))
             {
-                if (value is GameObject go && typeof(Component).IsAssignableFrom(ft))
-                {
-                    value = go.GetComponent(ft);
-                }
-                else if (value is Component c && ft == typeof(GameObject))
-                {
-                    value = c.gameObject;
-                }
-                else if (value is Component c2 && typeof(Component).IsAssignableFrom(ft))
-                {
-                    value = c2.GetComponent(ft);
-                }
-                else if (ft.IsArray && value is Array a)
-                {
-                    Array arr = Array.CreateInstance(ft.GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++)
-                    {
-                        object v = a.GetValue(i);
-                        if (v is GameObject g && typeof(Component).IsAssignableFrom(ft.GetElementType()))
-                        {
-                            v = g.GetComponent(ft.GetElementType());
-                        }
-                        else if (v is Component cc && ft.GetElementType() == typeof(GameObject))
-                        {
-                            v = cc.gameObject;
-                        }
-                        arr.SetValue(v, i);
-                    }
-                    value = arr;
-                }
-                else
-                {
-                    value = Convert.ChangeType(value, ft);
-                }
+                return value;
             }
-            f.SetValue(target, value);
+            if (type.IsArray && value is Array a)
+            {
+                Array arr = Array.CreateInstance(type.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++)
+                {
+                    arr.SetValue(As(a.GetValue(i), type.GetElementType()), i);
+                }
+                return arr;
+            }
+            if (value is GameObject go && typeof(Component).IsAssignableFrom(type))
+            {
+                return go.GetComponent(type);
+            }
+            if (value is Component c && type == typeof(GameObject))
+            {
+                return c.gameObject;
+            }
+            if (value is Component c2 && typeof(Component).IsAssignableFrom(type))
+            {
+                return c2.GetComponent(type);
+            }
+            return Convert.ChangeType(value, type);
         }
 
         public static T Get<T>(object target, string field)
