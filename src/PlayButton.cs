@@ -46,11 +46,16 @@ public class PlayButton : MonoBehaviour
 
     public void Load()
     {
-        // Requests an ad only when none is ready. The button stays hidden until OnLoad.
+        // Requests an ad only when none is ready. The button stays hidden until OnLoad; with an ad
+        // already ready, no OnLoad comes, so it shows at once.
         if (AdstirVideoReward.CanShow(spot) == false)
         {
             AdstirVideoReward.Load(spot);
             this.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.gameObject.SetActive(true);
         }
     }
 

@@ -42,7 +42,8 @@ public class PlayButton2 : MonoBehaviour
 
     public void Load()
     {
-        // Requests an ad only when none is ready. The button is hidden until OnLoad re-enables it.
+        // Requests an ad only when none is ready. The button is hidden until OnLoad re-enables it;
+        // with an ad already ready, no OnLoad comes, so it shows at once.
         if (AdstirVideoReward.CanShow(spot) == false)
         {
             AdstirVideoReward.Load(spot);
@@ -50,6 +51,10 @@ public class PlayButton2 : MonoBehaviour
             //読み込むための準備
             //一旦ボタンを使用不可にしてロードが終わったらボタンを使用可能にする
             this.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.gameObject.SetActive(true);
         }
     }
 

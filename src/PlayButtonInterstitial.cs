@@ -36,7 +36,7 @@ public class PlayButtonInterstitial : MonoBehaviour
     public void Load()
     {
         // Requests an ad only when none is ready. The button then stays hidden until OnLoad shows
-        // it again.
+        // it again; with an ad already ready, no OnLoad comes, so it shows at once.
         if (AdstirInterstitial.CanShow(spot) == false)
         {
             AdstirInterstitial.Load(spot);
@@ -44,6 +44,10 @@ public class PlayButtonInterstitial : MonoBehaviour
             //読み込むための準備
             //一旦ボタンを使用不可にしてロードが終わったらボタンを使用可能にする
             this.gameObject.SetActive(false);
+        }
+        else
+        {
+            this.gameObject.SetActive(true);
         }
     }
 

@@ -78,10 +78,15 @@ public class UIElementDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, 
 
     public void OnEndDrag(PointerEventData pointerEventData)
     {
+        // Only the drag that holds the flag clears it; a rejected drag's end leaves it set.
+        if (!canDrag)
+        {
+            return;
+        }
+
         if (isUp)
         {
-            // Negating 1 and clamping to 0..1 always gives 0, which clears the flag. This also
-            // runs for instances that never held the flag.
+            // Negating 1 and clamping to 0..1 always gives 0, which clears the flag.
             draggingUpCnt = Mathf.Clamp(-draggingUpCnt, 0, 1);
         }
         else

@@ -145,6 +145,12 @@ namespace Tests
             s.OnEndDrag(At(1, 1));
             s.OnPointerUp(At(1, 1));
             Assert.Equal(2, clicks);
+            // A drag cut off by hiding the row gets no end; shown again, a tap is a click.
+            s.OnBeginDrag(At(1, 1));
+            s.gameObject.SetActive(false);
+            s.gameObject.SetActive(true);
+            s.OnPointerUp(At(1, 1));
+            Assert.Equal(3, clicks);
         }
 
         private UIElementDragger Heart(bool up)

@@ -213,6 +213,23 @@ namespace Tests
             Until(() => App.Loaded("TitleScene") && !App.Loaded("InputScene"), "the title");
         }
 
+        private static List<DragHeart> Hearts()
+        {
+            return Commands.Active().Select(g => g.GetComponent<DragHeart>()).Where(h => h != null).ToList();
+        }
+
+        // Drags the first top heart down onto the first bottom one.
+        private static void Fuse()
+        {
+            List<DragHeart> hearts = Hearts();
+            DragHeart up = hearts.First(h => h.isUp);
+            Vector3 from = up.transform.position;
+            Vector3 to = hearts.First(h => !h.isUp).transform.position;
+            int nth = Commands.Active().Where(g => g.name == "Heart").ToList().IndexOf(up.gameObject) + 1;
+            App.Do(FormattableString.Invariant($"drag Heart#{nth} {(to.x - from.x) / 0.75f} {-from.y / 0.75f}"), "wait 0.2");
+            Assert.Equal(hearts.Count - 2, Hearts().Count);
+        }
+
         [Fact]
         public void Job04_HeartsThatMeetFuseForAnExtraPoint()
         {
@@ -222,22 +239,24 @@ namespace Tests
             Title();
             App.Do("click DebugAnimationButton", "wait 1");
             Assert.True(On("Tutorial"));
-            App.Do("wait 5.5");
+            Until(() => Hearts().Count == 2, "the first two hearts");
             Assert.False(On("Tutorial"));
-            Assert.True(App.Find("BlueTimeBar").GetComponent<Image>().fillAmount < 1f && App.Find("PinkTimeBar").GetComponent<Image>().fillAmount < 1f);
-            List<DragHeart> hearts = Commands.Active().Select(g => g.GetComponent<DragHeart>()).Where(h => h != null).ToList();
-            Assert.Equal(6, hearts.Count);
-            Assert.Equal(3, hearts.Count(h => h.isUp));
-            DragHeart up = hearts.First(h => h.isUp);
-            Vector3 from = up.transform.position;
-            Vector3 to = hearts.First(h => !h.isUp).transform.position;
-            int nth = Commands.Active().Where(g => g.name == "Heart").ToList().IndexOf(up.gameObject) + 1;
-            App.Do(FormattableString.Invariant($"drag Heart#{nth} {(to.x - from.x) / 0.75f} {-from.y / 0.75f}"), "wait 0.2");
-            Assert.Equal(4, Commands.Active().Count(g => g.GetComponent<DragHeart>() != null));
+            Fuse();
             Assert.EndsWith("Fusion", App.Find("FusionHeart").GetComponent<Image>().sprite.name);
-            App.Do("click SkipL");
+            // Fusing the first pair before the rest have spawned does not end the game.
+            App.Do("wait 2.5");
+            Assert.True(App.Loaded("AnimationScene") && !Masked);
+            Assert.True(App.Find("BlueTimeBar").GetComponent<Image>().fillAmount < 1f && App.Find("PinkTimeBar").GetComponent<Image>().fillAmount < 1f);
+            List<DragHeart> hearts = Hearts();
+            Assert.Equal(4, hearts.Count);
+            Assert.Equal(2, hearts.Count(h => h.isUp));
+            Fuse();
+            Fuse();
+            // A skip late in the 2-second wait after the last fusion ends the game once.
+            App.Do("wait 1.5", "click SkipL", "wait 3");
             Revealed();
-            Assert.Equal("26", Text("LoveRateText"));
+            Assert.Equal(1, EngineHost.LoadedScenes.Count(s => s == "ResultScene"));
+            Assert.Equal("28", Text("LoveRateText"));
         }
 
         [Fact]
@@ -384,6 +403,15 @@ namespace Tests
             Assert.Equal(225, pairs.Count);
             Assert.Equal(("1906-03-15", "1906-02-23"), pairs[0]);
             Assert.Equal(("1912-05-02", "1900-01-05"), pairs[224]);
+            // A date near the table's start gives fewer than ten pairs: all of them show.
+            App.Do("click DateButton");
+            Until(() => On("PickerOkButton") && !Masked, "the date picker");
+            App.Do("click PickerOkButton", "wait 1");
+            App.Find<MariageView>().OnDateEdit(new DateTime(1900, 1, 25));
+            App.Do("click InputButton", "click ConfirmOkButton");
+            Until(() => Pairs().Count < 10 && !Masked, "the short partner list");
+            Assert.Equal(new[] { ("1900-01-26", "1900-01-16"), ("1900-02-05", "1900-01-06") }, Pairs());
+            Assert.Equal(2, Commands.Active().Count(g => g.name.StartsWith("MariageListItem")));
         }
 
         [Fact]
@@ -443,7 +471,7 @@ namespace Tests
             Title();
             if (AdstirInterstitial.CanShow(2))
             {
-                AdstirInterstitial.Show(2); // an ad loaded on an earlier visit: the button would stay hidden
+                AdstirInterstitial.Show(2); // an ad loaded on an earlier visit: the button would show at once
                 App.Do("wait 0.5");
             }
             App.Do("click ListButton");
@@ -456,21 +484,30 @@ namespace Tests
             int logged = App.Log().Length;
             App.Do("pause", "wait 0.1");
             Assert.Matches("AndroidPause[\\s\\S]*AndroidResume", App.Log().Substring(logged));
+            // The next visit finds that ad still ready: no load event comes, and the button shows.
             Title();
-            ToMarriage();
-            App.Do("click FirstPopupOkButton");
-            Until(() => On("TitleButton") && !Masked, "the partner list");
-            Assert.Equal("34", Text("RateText"));
-            App.Do("click DateButton");
-            Until(() => On("PickerOkButton") && !Masked, "the date picker");
-            Pick(new DateTime(1995, 6, 15));
-            App.Do("click InputButton");
-            Until(() => On("ConfirmAdButton"), "the marriage ad button");
-            Assert.False(On("ConfirmOkButton"));
-            App.Do("click ConfirmAdButton");
-            Until(() => Text("RateText") == "15" && !Masked, "the rewarded marriage fortune");
-            Assert.Equal(("1995-06-21", "1995-06-11"), Pairs()[0]);
-            Assert.Equal(300, Pairs().Count);
+            App.Do("click ListButton");
+            Until(() => App.Loaded("ListScene") && !Masked, "the list again");
+            Assert.True(On("InterstitialButton"));
+            // So does the marriage ad button on the second visit, with the ad loaded after the first one closed.
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Title();
+                ToMarriage();
+                App.Do("click FirstPopupOkButton");
+                Until(() => On("TitleButton") && !Masked, "the partner list");
+                Assert.Equal("34", Text("RateText"));
+                App.Do("click DateButton");
+                Until(() => On("PickerOkButton") && !Masked, "the date picker");
+                Pick(new DateTime(1995, 6, 15));
+                App.Do("click InputButton");
+                Until(() => On("ConfirmAdButton"), "the marriage ad button");
+                Assert.False(On("ConfirmOkButton"));
+                App.Do("click ConfirmAdButton");
+                Until(() => Text("RateText") == "15" && !Masked, "the rewarded marriage fortune");
+                Assert.Equal(("1995-06-21", "1995-06-11"), Pairs()[0]);
+                Assert.Equal(300, Pairs().Count);
+            }
         }
 
         [Fact]

@@ -136,7 +136,7 @@ namespace UnityEngine
     }
 
     // A real HTTP GET; HttpClient's default handler honours the machine's proxy settings.
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -177,5 +177,8 @@ namespace UnityEngine
         public string error { get { return isDone ? m_Error : null; } }
         public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
         public string text { get { return isDone ? new UTF8Encoding(false).GetString(m_Bytes) : string.Empty; } }
+
+        // Lets go of the downloaded bytes.
+        public void Dispose() { m_Bytes = new byte[0]; }
     }
 }

@@ -71,7 +71,7 @@ namespace WELROFEN.Controller
             if (ViewUtil.IsIphoneX())
             {
                 skipL.anchoredPosition = new Vector2(-iPhoneXSkipXPosition, skipL.anchoredPosition.y);
-                skipR.anchoredPosition = new Vector2(iPhoneXSkipXPosition, skipL.anchoredPosition.y);
+                skipR.anchoredPosition = new Vector2(iPhoneXSkipXPosition, skipR.anchoredPosition.y);
             }
 
             // The mask blocks input during the transition and the 5-second tutorial, until
@@ -127,6 +127,8 @@ namespace WELROFEN.Controller
         //Animationが終了した時に呼ばれる処理
         private void AnimationEnd()
         {
+            // A timer end or skip during the wait after the last fusion cancels that pending end.
+            CancelInvoke("AnimationEnd");
             SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
 
             blueGaugeTimerView.TimeBarStop();
@@ -219,8 +221,9 @@ namespace WELROFEN.Controller
                 extraPoint++;
 
                 // After the last pair fuses, the scene ends 2 seconds later, once the fusion
-                // effect has played.
-                if (dragHeartList.Count == 0)
+                // effect has played. The list is also empty while hearts are still to spawn, so
+                // every pair must have fused.
+                if (dragHeartList.Count == 0 && extraPoint == dragHeartsNumber)
                 {
                     Invoke("AnimationEnd", 2f);
                 }

@@ -43,6 +43,8 @@ namespace WELROFEN.Controller
 
         [SerializeField] private Animator transitionAnimator;
 
+        private Coroutine transitionInCoroutine;
+
         /// <summary>
         /// Hides the base Awake, so base.Awake must be called explicitly or the base setup is
         /// skipped.
@@ -208,6 +210,8 @@ namespace WELROFEN.Controller
         /// <param name="load">ロードシーン</param>
         public void TransitionOut(AppDefine.SceneEnum unload, AppDefine.SceneEnum load)
         {
+            // A fade-in still waiting to hide the overlay would hide it during this fade-out.
+            if (transitionInCoroutine != null) { StopCoroutine(transitionInCoroutine); }
             transitionAnimator.gameObject.SetActive(true);
             // Rewinds to the default state so a transition started before an earlier one has
             // finished still plays from the start.
@@ -241,7 +245,7 @@ namespace WELROFEN.Controller
         {
             // The incoming scene calls this from its Start once its background is set.
             transitionAnimator.SetTrigger("TransitionIn");
-            StartCoroutine(TransitionInCoroutine());
+            transitionInCoroutine = StartCoroutine(TransitionInCoroutine());
         }
 
         private IEnumerator TransitionInCoroutine()
@@ -258,6 +262,7 @@ namespace WELROFEN.Controller
         /// <param name="action">事前処理</param>
         public void DirectTransition(System.Action action)
         {
+            if (transitionInCoroutine != null) { StopCoroutine(transitionInCoroutine); }
             transitionAnimator.gameObject.SetActive(true);
             transitionAnimator.Play("DefaultState", -1, 0f);
             transitionAnimator.SetTrigger("TransitionOut");

@@ -354,6 +354,7 @@ namespace WELROFEN.Controller
             } else {
                 action (true);
             }
+            www.Dispose();
         }
         
         /// <summary>

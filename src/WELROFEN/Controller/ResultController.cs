@@ -122,6 +122,7 @@ namespace WELROFEN.Controller
 			} else {
 				action (true);
 			}
+			www.Dispose();
 		}
 
 		private void ShowConfirmPopup()

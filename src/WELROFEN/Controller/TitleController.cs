@@ -114,7 +114,8 @@ namespace WELROFEN.Controller
         {
             // After the save file is deleted, the title scene is reloaded so IsAfter and the view
             // start over with no saved results. Both scene calls are asynchronous and are not
-            // awaited.
+            // awaited. The mask keeps a second tap out until the reloaded title hides it.
+            SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
             SaveFileManager.DeleteSave();
             SceneManager.UnloadSceneAsync(AppDefine.SceneEnum.TitleScene.ToString());
             SceneManager.LoadSceneAsync(AppDefine.SceneEnum.TitleScene.ToString(), LoadSceneMode.Additive);

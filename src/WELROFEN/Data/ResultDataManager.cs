@@ -112,7 +112,7 @@ namespace WELROFEN.Data
 
         internal static void DeleteOldestData()
         {
-            S.resultDatas.Clear();
+            S.resultDatas.Remove(S.resultDatas.OrderBy(x => x.date).FirstOrDefault());
         }
 
         /// <summary>

@@ -13,8 +13,7 @@ namespace WELROFEN.Util {
         /// <returns>The child.</returns>
         /// <param name="parent">Parent.</param>
         public static GameObject AddNewChild(string name, GameObject parent) {
-            // The name is set only when a parent is given; with a null parent the object stays at
-            // scene root with Unity's default name.
+            // With a null parent the object stays at scene root, still with the given name.
             GameObject go = new GameObject();
             if (parent != null) {
                 go.transform.parent = parent.transform;
@@ -24,8 +23,8 @@ namespace WELROFEN.Util {
                 // A new GameObject starts on the default layer, so the parent's layer is copied
                 // for culling and raycasts.
                 go.layer = parent.layer;
-                go.name = name;
             }
+            go.name = name;
             return go;
         }
         /// <summary>

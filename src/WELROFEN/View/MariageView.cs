@@ -200,9 +200,8 @@ namespace WELROFEN.View
             listGroup.SetActive(true);
             listAnimator.enabled = true;
             yield return new WaitForSeconds(0.75f);
-            // Staggers the first 10 items and shows the rest at once; the loop indexes item 10
-            // without a bound check, so at least 10 items are required.
-            for (var i = 0; i < 10; i++)
+            // Staggers the first 10 items, or all of a shorter list, and shows the rest at once.
+            for (var i = 0; i < 10 && i < mariageListItemViewList.Count; i++)
             {
                 mariageListItemViewList[i].gameObject.SetActive(true);
                 yield return new WaitForSeconds(0.05f);

@@ -46,6 +46,10 @@ namespace WELROFEN.View
                 popupAnimation.Play("ShowNormalPopup");
                 nameInputField.ActivateInputField();
             }
+            else
+            {
+                registerPopupView.SetActive(enable);
+            }
         }
 
         /// <summary>

@@ -65,14 +65,15 @@ namespace WELROFEN.View
             var minScale = Vector3.one;
             float currentTime = 0f;
             // The do-while runs once even when the time is zero, but the first step divides 0 by
-            // 0, giving NaN in Lerp. The last frame can stop short of the target, e.g. at 0.98 of
-            // the way.
+            // 0, giving NaN in Lerp. The target is written once the time is up, as the last frame
+            // can stop short of it, e.g. at 0.98 of the way.
             do
             {
                 obj.transform.localScale = Vector3.Lerp(minScale, maxScale, currentTime / scaleTime);
                 currentTime += Time.deltaTime;
                 yield return null;
             } while (currentTime <= scaleTime);
+            obj.transform.localScale = maxScale;
         }
 
         IEnumerator ProgressOverTime(float to, float progressTime)
@@ -86,6 +87,7 @@ namespace WELROFEN.View
                 currentTime += Time.deltaTime;
                 yield return null;
             } while (currentTime <= progressTime);
+            slider.value = to;
         }
 
     }

@@ -50,7 +50,7 @@ namespace WELROFEN.View
                 // Progress goes from 0 to 1 over the given seconds; for example, time 2 at 60 fps
                 // adds about 0.0083 per frame.
                 elapsedTime += Time.smoothDeltaTime / time;
-                float lerp = Mathf.InverseLerp(to, from, elapsedTime);
+                float lerp = Mathf.Clamp01(elapsedTime);
                 TimeBarImage.fillAmount = Mathf.Lerp(from, to, lerp);
                 yield return null;
             }

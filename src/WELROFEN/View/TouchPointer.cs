@@ -51,6 +51,11 @@ namespace WELROFEN.View
 
         private void Update()
         {
+            // The camera found in Awake may belong to a scene that has since been unloaded.
+            if (cameraToSet == null)
+            {
+                cameraToSet = FindObjectOfType(typeof(Camera)) as Camera;
+            }
             // Screen position is turned into world space so the effects sit under the finger.
             Vector3 mousePos = cameraToSet.ScreenToWorldPoint(Input.mousePosition);
 

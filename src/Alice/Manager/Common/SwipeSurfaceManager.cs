@@ -66,6 +66,8 @@ namespace Alice.Manager.Common
         public void OnDisable()
         {
             canSwipe = false;
+            // A drag cut off by the disable never gets its end, so the next tap is a click again.
+            isDrag = false;
             CancelInvoke(nameof(SetCanSwipe));
         }
 
