@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal(63, DBManager.GetLoveRate(1, 2));
             Assert.Equal(44, DBManager.GetLoveRate(2, 1));
             Assert.Equal(31, DBManager.GetLoveRate(10, 10));
-            Assert.Equal(DBUtil.kabblahTable[1, 8], DBManager.GetKabbla(2, 9));
+            Assert.Equal(DBUtil.kabblahTable[1, 8], DBManager.GetKabblah(2, 9));
             Assert.Equal(DBUtil.loveCommentTable[1, 8], DBManager.GetLoveComment(2, 9));
             Assert.Equal(DBUtil.loveHelpTable[8, 1], DBManager.GetLoveHelp(9, 2));
             Assert.Equal(DBUtil.enthusiasmTable[2, 4], DBManager.GetEnthusiasm(3, 5));
@@ -83,7 +83,7 @@ namespace Tests
             Assert.Equal(1.05f, DBManager.GetSexLeadingPower(Sex.Female, Sex.Male));
             Assert.Equal(0.75f, DBManager.GetSexTakeControlOfSex(Sex.Male, Sex.Female));
             Assert.Throws<IndexOutOfRangeException>(() => DBManager.GetLoveRate(0, 1));
-            Assert.Throws<IndexOutOfRangeException>(() => DBManager.GetKabbla(1, 10));
+            Assert.Throws<IndexOutOfRangeException>(() => DBManager.GetKabblah(1, 10));
             Assert.Throws<IndexOutOfRangeException>(() => DBManager.GetSexEnthusiasm(Sex.None, Sex.Male));
         }
 

@@ -196,7 +196,7 @@ namespace WELROFEN.Controller
         {
             SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
             SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_2);
-            Invoke("ReturnAction", inputView.PlayReturStartAnimation());
+            Invoke("ReturnAction", inputView.PlayReturnStartAnimation());
         }
 
         private void ReturnAction()

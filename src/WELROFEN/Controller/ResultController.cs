@@ -307,7 +307,7 @@ namespace WELROFEN.Controller
 
             int kabblah1 = DBUtil.GetKabblah(selfData.BirthDatetime.Year, selfData.BirthDatetime.Month, selfData.BirthDatetime.Day);
             int kabblah2 = DBUtil.GetKabblah(partnerData.BirthDatetime.Year, partnerData.BirthDatetime.Month, partnerData.BirthDatetime.Day);
-            int kabblah = DBManager.GetKabbla(kabblah1, kabblah2);
+            int kabblah = DBManager.GetKabblah(kabblah1, kabblah2);
             Debug.Log("kabblah1 " + kabblah1 + "   kabblah2 " + kabblah2 + "    kabblah " + kabblah);
             Debug.Log("Mathf.CeilToInt(loveRate * bloodLoveRate) " + Mathf.CeilToInt(loveRate * bloodLoveRate));
             // Here 0 is passed as the value and the sum as the minimum. Clamp therefore returns

@@ -40,11 +40,11 @@ namespace WELROFEN.Controller
 			SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_1);
             this.view.PlayButtonStartAnimation(IsAfter);
             // This is a fixed one-second delay, not the animation length. Invoke finds the target
-            // by name, so the string must match GotToInputScene exactly.
-            Invoke("GotToInputScene",1f);  
+            // by name, so the string must match GoToInputScene exactly.
+            Invoke("GoToInputScene",1f);  
         }
 
-        private void GotToInputScene()
+        private void GoToInputScene()
         {
             CommonController.TransitionOut(AppDefine.SceneEnum.TitleScene, AppDefine.SceneEnum.InputScene);
         }
@@ -90,10 +90,10 @@ namespace WELROFEN.Controller
             SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
             SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_3);
             this.view.PlayMarriageButtonAnimation();
-            Invoke("GotToMariageScene",1f);
+            Invoke("GoToMariageScene",1f);
         }
 
-        private void GotToMariageScene()
+        private void GoToMariageScene()
         {
 			CommonController.TransitionOut(AppDefine.SceneEnum.TitleScene, AppDefine.SceneEnum.MariageScene);
         }

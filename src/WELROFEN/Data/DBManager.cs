@@ -23,9 +23,9 @@ namespace WELROFEN.Data
         private const string enthusiasmTableName = "Enthusiasm";
         private const string bloodEnthusiasmTableName = "BloodEnthusiasm";
         private const string sexEnthusiasmTableName = "SexEnthusiasm";
-        private const string leadindPowerTableName = "LeadingPower";
-        private const string bloodLeadindPowerTableName = "BloodLeadingPower";
-        private const string sexLeadindPowerTableName = "SexLeadingPower";
+        private const string leadingPowerTableName = "LeadingPower";
+        private const string bloodLeadingPowerTableName = "BloodLeadingPower";
+        private const string sexLeadingPowerTableName = "SexLeadingPower";
         private const string takeControlOfSexTableName = "TakeControlOfSex";
         private const string bloodTakeControlOfSexTableName = "BloodTakeControlOfSex";
         private const string sexTakeControlOfSexTableName = "SexTakeControlOfSex";
@@ -121,9 +121,9 @@ namespace WELROFEN.Data
         }
 
 
-        public static int GetKabbla(int row, int column)
+        public static int GetKabblah(int row, int column)
         {
-            Debug.Log("GetKabbla " + row + " " + column);
+            Debug.Log("GetKabblah " + row + " " + column);
             return Util.DBUtil.kabblahTable[row - 1, column - 1];
         }
 
@@ -170,11 +170,11 @@ namespace WELROFEN.Data
         }
         public static float GetBloodTakeControlOfSex(DataDefine.BloodType ownBloodType, DataDefine.BloodType otherBloodType)
         {                 
-            return Util.DBUtil.bloodTakeOfControlOfSexTable[(int)ownBloodType - 1, (int)otherBloodType - 1];
+            return Util.DBUtil.bloodTakeControlOfSexTable[(int)ownBloodType - 1, (int)otherBloodType - 1];
         }
         public static float GetSexTakeControlOfSex(DataDefine.SexType ownSexType, DataDefine.SexType otherSexType)
         {
-            return Util.DBUtil.sexTakeOfControlOfSexTable[(int)ownSexType - 1, (int)otherSexType - 1];
+            return Util.DBUtil.sexTakeControlOfSexTable[(int)ownSexType - 1, (int)otherSexType - 1];
         }
 
         public static string GetMaturity(int row, int column)

@@ -66,8 +66,8 @@ namespace WELROFEN.Data
             }
             else if (obj.GetType().IsArray) {
                 var array = (System.Array)obj;
-                var enumarable = array.Cast<object>();
-                enumarable.ForEach(o => SetDataRecursive(o));
+                var enumerable = array.Cast<object>();
+                enumerable.ForEach(o => SetDataRecursive(o));
             }
             else
             {

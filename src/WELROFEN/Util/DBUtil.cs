@@ -12,7 +12,7 @@ namespace WELROFEN.Util
     /// </summary>
     public static class DBUtil
     {
-        const string databateName = "test.db";
+        const string databaseName = "test.db";
         const string tableName = "birthday";
 
         private const string birthdayTableName = "birthday2";
@@ -84,17 +84,17 @@ namespace WELROFEN.Util
         /// </summary>
         public static void FromCSVToDB(List<string[]> csvDatas, string tableName)
         {
-            // Opens the file named by databateName. PrintDB uses the same name.
-            SqliteDatabase sqlDB = new SqliteDatabase(databateName);
+            // Opens the file named by databaseName. PrintDB uses the same name.
+            SqliteDatabase sqlDB = new SqliteDatabase(databaseName);
 
             // Placeholders {1} to {6} take the six escaped values. Each value sits inside single
             // quotes, so every value is inserted as text.
-            string queryFomat = "insert into {0} values('{1}', '{2}', '{3}', '{4}', '{5}', '{6}')";
+            string queryFormat = "insert into {0} values('{1}', '{2}', '{3}', '{4}', '{5}', '{6}')";
 
             foreach (var x in csvDatas)
             {
                 // 文字列の置換で、変更を加える
-                string query = string.Format(queryFomat, tableName, EscapeSql(x[0]), EscapeSql(x[1]), EscapeSql(x[2]), EscapeSql(x[3]), EscapeSql(x[4]), EscapeSql(x[5]));
+                string query = string.Format(queryFormat, tableName, EscapeSql(x[0]), EscapeSql(x[1]), EscapeSql(x[2]), EscapeSql(x[3]), EscapeSql(x[4]), EscapeSql(x[5]));
                 Debug.Log("query " + query);
                 sqlDB.ExecuteNonQuery(query);
             }
@@ -116,11 +116,11 @@ namespace WELROFEN.Util
         /// </summary>
         public static void PrintDB(string tableName)
         {
-            SqliteDatabase sqlDB = new SqliteDatabase(databateName);
+            SqliteDatabase sqlDB = new SqliteDatabase(databaseName);
 
-            string queryFomat = "select * from {0}";
+            string queryFormat = "select * from {0}";
 
-            string query = string.Format(queryFomat, tableName);
+            string query = string.Format(queryFormat, tableName);
             DataTable getData = sqlDB.ExecuteQuery(query);
 
             // Dataテーブルを
@@ -1342,7 +1342,7 @@ namespace WELROFEN.Util
         /// Same pattern as bloodLeadingPowerTable: a 1.00 diagonal, mirrored cells summing to 2.00
         /// (for example, [0,1] = 0.50 and [1,0] = 1.50), and only 1.00 on row 4 and column 4.
         /// </summary>
-        public static readonly float[,] bloodTakeOfControlOfSexTable = new float[,]
+        public static readonly float[,] bloodTakeControlOfSexTable = new float[,]
         {
              {1.00f, 0.50f, 0.70f, 1.30f, 1.00f },
              {1.50f, 1.00f, 0.90f, 0.70f, 1.00f },
@@ -1367,7 +1367,7 @@ namespace WELROFEN.Util
         /// The diagonal is 1.00, and the off-diagonal cells 0.75 and 1.25 sum to 2.00, a wider
         /// spread than the other 2×2 tables.
         /// </summary>
-        public static readonly float[,] sexTakeOfControlOfSexTable = new float[,]
+        public static readonly float[,] sexTakeControlOfSexTable = new float[,]
         {
                {1.00f, 0.75f},
              {1.25f, 1.00f }

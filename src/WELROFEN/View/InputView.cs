@@ -340,7 +340,7 @@ namespace WELROFEN.View
         /// <summary>
         /// Returns the clip length so the caller can wait for the animation before it moves on.
         /// </summary>
-        public float PlayReturStartAnimation()
+        public float PlayReturnStartAnimation()
         {
             returnButtonAnimation.Play("NormalButtonAnimation");
 

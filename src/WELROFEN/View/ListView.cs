@@ -61,23 +61,23 @@ namespace WELROFEN.View
         /// </summary>
         public int SetUI(ResultData[] resultDatas, WELROFEN.Controller.ListController.ListOrder listOrder, Action<int> onViewAction, Action<int> onDeleteAction, Action<int> onLockAction, Action<int> onUnlockAction)
         {
-            List<ResultData> activeDaatas;
+            List<ResultData> activeDatas;
             if (listOrder == WELROFEN.Controller.ListController.ListOrder.Registration)
             {
-                activeDaatas = resultDatas.OrderByDescending(x => x.date).ToList();
+                activeDatas = resultDatas.OrderByDescending(x => x.date).ToList();
             }
             else if (listOrder == WELROFEN.Controller.ListController.ListOrder.Match)
             {
-                activeDaatas = resultDatas.OrderByDescending(x => x.loveRate).ToList();
+                activeDatas = resultDatas.OrderByDescending(x => x.loveRate).ToList();
             }
             else
             {
                 // The Lock order filters rather than sorts, so only locked results get an item
                 // view and the counts below cover only those.
-                activeDaatas = resultDatas.Where(x=> x.isLock).ToList();
+                activeDatas = resultDatas.Where(x=> x.isLock).ToList();
             }
 
-            foreach (ResultData resultData in activeDaatas)
+            foreach (ResultData resultData in activeDatas)
             {
                 ListItemView v = Instantiate<ListItemView>(listItemViewPrefab);
                 v.SetUI(resultData, onViewAction, onDeleteAction, onLockAction, onUnlockAction);
@@ -98,7 +98,7 @@ namespace WELROFEN.View
 
             // The empty-list image shows when the current order yields no items, e.g. Lock order
             // with nothing locked.
-            noListTextImage.gameObject.SetActive(activeDaatas.Count <= 0);
+            noListTextImage.gameObject.SetActive(activeDatas.Count <= 0);
 
             return lockNum;
         }
