@@ -281,7 +281,7 @@ namespace Tests
             AnimationController game = Kit.Obj("game", root.transform, false).AddComponent<AnimationController>();
             string[] names = { "Blue", "Pink", "Yellow", "Green", "Orange", "Purple" };
             Kit.Set(game, "heartFusionSprite", names.Select(n => new Sprite(n)).ToArray());
-            System.Reflection.MethodInfo fuse = typeof(AnimationController).GetMethod("SetHeartFusionColor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            System.Reflection.MethodInfo fuse = typeof(AnimationController).GetMethod("GetHeartFusionSprite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             Func<DragHeart.DragHeartColor, DragHeart.DragHeartColor, string> sprite = (a, b) =>
             {
                 DragHeart first = Kit.Obj<DragHeart>("a", root.transform);

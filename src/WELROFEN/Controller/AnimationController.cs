@@ -44,7 +44,7 @@ namespace WELROFEN.Controller
 
         private float advanceAmount;
         private List<DragHeart> dragHeartList;
-        private int defaultValue;
+        private int defaultPixelDragThreshold;
 
         /// <summary>
         /// Indexes into heartFusionSprite, so that array must follow this order.
@@ -62,11 +62,11 @@ namespace WELROFEN.Controller
         private void Start()
         {
             // Kept so AnimationEnd can restore it.
-            defaultValue = EventSystem.current.pixelDragThreshold;
+            defaultPixelDragThreshold = EventSystem.current.pixelDragThreshold;
             // Scales the threshold by screen density relative to 160 dpi, never below the default.
             // For example, a default of 10 at 480 dpi gives 30. If Screen.dpi reports 0, Max keeps
             // the default.
-            EventSystem.current.pixelDragThreshold = Mathf.Max(defaultValue, (int)(defaultValue * Screen.dpi / 160f));
+            EventSystem.current.pixelDragThreshold = Mathf.Max(defaultPixelDragThreshold, (int)(defaultPixelDragThreshold * Screen.dpi / 160f));
 
             if (ViewUtil.IsIphoneX())
             {
@@ -135,7 +135,7 @@ namespace WELROFEN.Controller
             pinkGaugeTimerView.TimeBarStop();
 
             // Restores the drag threshold that Start raised, before leaving the scene.
-            EventSystem.current.pixelDragThreshold = defaultValue;
+            EventSystem.current.pixelDragThreshold = defaultPixelDragThreshold;
 
             // Static, so the mode is still set after the switch to ResultScene.
             resultMode = ResultController.ResultMode.Save;
@@ -204,7 +204,7 @@ namespace WELROFEN.Controller
                 SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_7, false, false);
                 // The sprite is chosen before destroying, while both hearts' colors can still be
                 // read.
-                var sprite = SetHeartFusionColor(dh, other);
+                var sprite = GetHeartFusionSprite(dh, other);
                 dragHeartList.Remove(dh);
                 dragHeartList.Remove(other);
                 // Destroys the parents because DragHeart sits on a child of the prefab root.
@@ -248,7 +248,7 @@ namespace WELROFEN.Controller
         /// The pair is put in DragHeartColor order first, so Pink and Blue give Purple whichever
         /// heart touched first.
         /// </summary>
-        private Sprite SetHeartFusionColor(DragHeart dh, DragHeart other)
+        private Sprite GetHeartFusionSprite(DragHeart dh, DragHeart other)
         {
             if (dh.color > other.color) { var first = other; other = dh; dh = first; }
             if (dh.color == DragHeart.DragHeartColor.Pink && other.color == DragHeart.DragHeartColor.Pink)

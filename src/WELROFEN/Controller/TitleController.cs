@@ -102,10 +102,10 @@ namespace WELROFEN.Controller
         {
             SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
             SingletonMonoBehaviour<SoundController>.Instance.PlaySE(SEEnum.SoundSE_2);
-            Invoke("ShowListPopup", this.view.PlayListButtonAnimation());
+            Invoke("GoToListScene", this.view.PlayListButtonAnimation());
         }
 
-        private void ShowListPopup()
+        private void GoToListScene()
         {
             CommonController.TransitionOut(AppDefine.SceneEnum.TitleScene, AppDefine.SceneEnum.ListScene);
         }

@@ -58,10 +58,9 @@ namespace WELROFEN.Data
         {
             SqliteDatabase _sqlDB = new SqliteDatabase(databaseName);
             String sql = "select * from {0} where id = {1}";
-            String sql_test = string.Format(sql, tableName, row);
-            DataTable dataTable = _sqlDB.ExecuteQuery(sql_test);
-            var dr = dataTable.Rows[0];
-            return dr;
+            String query = string.Format(sql, tableName, row);
+            DataTable dataTable = _sqlDB.ExecuteQuery(query);
+            return dataTable.Rows[0];
         }
 
         //血液型
@@ -70,11 +69,9 @@ namespace WELROFEN.Data
             SqliteDatabase _sqlDB = new SqliteDatabase(databaseName);
             String sql = "select * from {0} where id = {1}";
             // The row id is the blood type's enum value.
-            var tmp = (int)ownBloodType;
-            String sql_test = string.Format(sql, tableName, tmp);
-            DataTable dataTable = _sqlDB.ExecuteQuery(sql_test);
-            var dr = dataTable.Rows[0];
-            return dr;
+            String query = string.Format(sql, tableName, (int)ownBloodType);
+            DataTable dataTable = _sqlDB.ExecuteQuery(query);
+            return dataTable.Rows[0];
         }
         private static float GetFloatFromBloodTypeDatabase(DataDefine.BloodType ownBloodType, DataDefine.BloodType otherBloodType, string tableName)
         {
@@ -90,11 +87,9 @@ namespace WELROFEN.Data
             SqliteDatabase _sqlDB = new SqliteDatabase(databaseName);
             String sql = "select * from {0} where id = {1}";
             // The row id is the sex type's enum value.
-            var tmp = (int)ownSexType;
-            String sql_test = string.Format(sql, tableName, tmp);
-            DataTable dataTable = _sqlDB.ExecuteQuery(sql_test);
-            var dr = dataTable.Rows[0];
-            return dr;
+            String query = string.Format(sql, tableName, (int)ownSexType);
+            DataTable dataTable = _sqlDB.ExecuteQuery(query);
+            return dataTable.Rows[0];
         }
         private static float GetFloatFromSexTypeDatabase(DataDefine.SexType ownSexType, DataDefine.SexType otherSexType, string tableName)
         {

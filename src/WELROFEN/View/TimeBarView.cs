@@ -39,19 +39,16 @@ namespace WELROFEN.View
             this.StartCoroutine(this._timeBarCoroutine);
         }
 
-        private IEnumerator timeBarNotification(float time, float _from = 1f, float _to = 0f)
+        private IEnumerator timeBarNotification(float time, float from = 1f, float to = 0f)
         {
-            float elapsedTime = 0f;
-            float from = _from;
-            float to = _to;
+            float progress = 0f;
 
-            while (elapsedTime < 1f)
+            while (progress < 1f)
             {
                 // Progress goes from 0 to 1 over the given seconds; for example, time 2 at 60 fps
                 // adds about 0.0083 per frame.
-                elapsedTime += Time.smoothDeltaTime / time;
-                float lerp = Mathf.Clamp01(elapsedTime);
-                TimeBarImage.fillAmount = Mathf.Lerp(from, to, lerp);
+                progress += Time.smoothDeltaTime / time;
+                TimeBarImage.fillAmount = Mathf.Lerp(from, to, Mathf.Clamp01(progress));
                 yield return null;
             }
 
