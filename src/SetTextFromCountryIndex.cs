@@ -12,7 +12,6 @@ public class SetTextFromCountryIndex : MonoBehaviour {
   public void SetItemText(int i)
   {
     // i must be within CountryNames, or the lookup throws.
-    string str = ExampleCountryNameItem.CountryNames[i];
-    m_Text.text = str;
+    m_Text.text = ExampleCountryNameItem.CountryNames[i];
   }
 }

@@ -46,7 +46,7 @@ namespace WELROFEN.Controller
             // 基底Awake
             base.Awake();
 
-            BaseController.CommonController.ShowBackground(WELROFEN.Controller.CommonController.Background.Mariage);
+            BaseController.CommonController.ShowBackground(CommonController.Background.Mariage);
             
             // 結婚状態ビューの初期化
             mariageView.Init();
@@ -282,8 +282,7 @@ namespace WELROFEN.Controller
             var loveNum = DBUtil.GetLoveNum(mariageView.Year, mariageView.Month, mariageView.Day);
             var marriageNum = DBUtil.GetMarriageNum(mariageView.Year, mariageView.Month, mariageView.Day);
 
-            int mariageRateFromDB = DBManager.GetMariageRate(loveNum, marriageNum);
-            return mariageRateFromDB;
+            return DBManager.GetMariageRate(loveNum, marriageNum);
         }
         
         /// <summary>

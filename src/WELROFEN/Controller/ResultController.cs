@@ -55,7 +55,7 @@ namespace WELROFEN.Controller
             {
                 resultView.PrepareAds();
                 SingletonMonoBehaviour<SoundController>.Instance.SetBGMVolume(SingletonMonoBehaviour<SoundController>.Instance.defaultResultBGMVolume);
-                SingletonMonoBehaviour<SoundController>.Instance.PlayBGM(WELROFEN.Util.BGMEnum.ResultBGM, false, false);
+                SingletonMonoBehaviour<SoundController>.Instance.PlayBGM(BGMEnum.ResultBGM, false, false);
                 // Finishing the ad button's flow saves the result the same way the confirm popup's
                 // OK button does. Its show hook fades out the music.
                 adsButton.callback = this.OnConfirmPopupViewOkButtonClick;

@@ -25,7 +25,7 @@ namespace WELROFEN.Controller
         private void Start()
         {
             SingletonMonoBehaviour<SoundController>.Instance.SetBGMVolume(SingletonMonoBehaviour<SoundController>.Instance.defaultNormalBGMVolume);
-            SingletonMonoBehaviour<SoundController>.Instance.PlayBGM (WELROFEN.Util.BGMEnum.MainMenuBGM, true, true);
+            SingletonMonoBehaviour<SoundController>.Instance.PlayBGM (BGMEnum.MainMenuBGM, true, true);
             // The button animation flag is used once. It is cleared right after Init, so only the
             // first title visit after the first result plays the animation.
             this.view.Init(IsAfter, showTitleSceneButtonAnimation);

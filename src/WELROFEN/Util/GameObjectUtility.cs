@@ -98,7 +98,7 @@ namespace WELROFEN.Util {
         /// <param name="prefab">Prefab.</param>
         public static GameObject Clone(string name, GameObject prefab)
         {
-            GameObject go = GameObject.Instantiate(prefab) as GameObject;
+            GameObject go = GameObject.Instantiate(prefab);
             go.name = name;
             return go;
         }

@@ -176,7 +176,7 @@ namespace WELROFEN.View
                 ResultDataManager.DeleteResultData(id);
                 
             }
-            numText.text = listItemViews.Count.ToString(); ;
+            numText.text = listItemViews.Count.ToString();
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace WELROFEN.View
             if (lockItemView != null)
             {
                 lockItemView.SetLockUI(true);
-                lockText.text = lockedNum.ToString(); ;
+                lockText.text = lockedNum.ToString();
             }
 
             return lockedNum;
@@ -223,7 +223,7 @@ namespace WELROFEN.View
             if (lockItemView != null)
             {
                 lockItemView.SetLockUI(false);
-                lockText.text = lockedNum.ToString(); ;
+                lockText.text = lockedNum.ToString();
             }
 
             return lockedNum;

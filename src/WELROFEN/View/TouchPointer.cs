@@ -31,7 +31,7 @@ namespace WELROFEN.View
 
             if (TouchEffectPrefab != null)
             {
-                _touch = Instantiate(TouchEffectPrefab) as GameObject;
+                _touch = Instantiate(TouchEffectPrefab);
                 _touch.transform.parent = this.transform;
                 _touch.transform.localPosition = Vector3.zero;
                 _touch.transform.localRotation = Quaternion.identity;
@@ -40,7 +40,7 @@ namespace WELROFEN.View
             }
             if (DragEffectPrefab != null)
             {
-                _drag = Instantiate(DragEffectPrefab) as GameObject;
+                _drag = Instantiate(DragEffectPrefab);
                 _drag.transform.parent = this.transform;
                 _drag.transform.localPosition = Vector3.zero;
                 _drag.transform.localRotation = Quaternion.identity;

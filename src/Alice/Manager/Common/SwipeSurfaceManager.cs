@@ -162,9 +162,7 @@ namespace Alice.Manager.Common
         {
             Vector3 swipeDistance = (swipeEndPosition - swipeStartPosition);
 
-            SwipeDirection swipeDirection = ComputeSwipeDirection(swipeDistance.x, swipeDistance.y);
-
-            return swipeDirection;
+            return ComputeSwipeDirection(swipeDistance.x, swipeDistance.y);
         }
 
         /// <summary>
