@@ -116,8 +116,8 @@ namespace WELROFEN.Controller
         {
             SingletonMonoBehaviour<UIMaskManager>.Instance.ShowMask();
 
-            // Blocks a lock once 4 entries are locked. This does not use maxLockItem.
-            if (lockCount >= 4)
+            // Blocks a lock once MAX_LOCK_COUNT entries are locked. This does not use maxLockItem.
+            if (lockCount >= ResultDataManager.MAX_LOCK_COUNT)
             {
                 SingletonMonoBehaviour<UIMaskManager>.Instance.HideMask();
                 return;

@@ -287,12 +287,11 @@ namespace WELROFEN.View
         }
 
         /// <summary>
-        /// Every field must be filled; year, month and day of 0 count as missing, and a blood type
-        /// of 0 is compared as a number.
+        /// Every field must be filled; year, month and day of 0 count as missing.
         /// </summary>
         public bool CanValidate()
         {
-            if (this.BloodType == 0 || this.SexType == DataDefine.SexType.None || this.Year == 0 ||
+            if (this.BloodType == DataDefine.BloodType.None || this.SexType == DataDefine.SexType.None || this.Year == 0 ||
                 this.Month == 0 || this.Day == 0
                 )
             {

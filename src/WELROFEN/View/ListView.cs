@@ -91,10 +91,10 @@ namespace WELROFEN.View
             // equals the item count.
             int lockNum = listItemViews.Where(x => x.ResultData.isLock).Count();
             lockText.text = lockNum.ToString();
-            // The limits 4 and 30 are display text only; nothing in this class enforces them.
-            lockMaxText.text = 4.ToString();
+            // The limits are display text only; nothing in this class enforces them.
+            lockMaxText.text = ResultDataManager.MAX_LOCK_COUNT.ToString();
             numText.text = listItemViews.Count.ToString();
-            numMaxText.text = 30.ToString();
+            numMaxText.text = ResultDataManager.MAX_DATA_COUNT.ToString();
 
             // The empty-list image shows when the current order yields no items, e.g. Lock order
             // with nothing locked.
