@@ -2,7 +2,7 @@
 // native sqlite3 library): the database file dbName in Application.persistentDataPath, copied there
 // first from Application.streamingAssetsPath when it ships there. The work is done by
 // Microsoft.Data.Sqlite; results come back as the project's DataTable and failures as its
-// SqliteException (src/Dictionary.cs).
+// SqliteException (src/DataTable.cs).
 using System;
 using System.IO;
 using UnityEngine;
