@@ -1,4 +1,4 @@
-// One test per job of ../shared/JOBS.md, driving the booted app through the player's commands.
+// One test per job of the app, driving the booted app through the player's commands.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -152,7 +152,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job01_BootLoadsDataClearsInputAndShowsTheTitle()
+        public void BootLoadsDataClearsInputAndShowsTheTitle()
         {
             Assert.Contains("  TitleBackground", App.BootScreen);
             Assert.DoesNotContain("iPhoneXTitleBackground", App.BootScreen);
@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_TitleShowsItsFormsPopupLinksAndRoutes()
+        public void TitleShowsItsFormsPopupLinksAndRoutes()
         {
             Saved(RuleTests.Result(42, 2));
             Title();
@@ -189,7 +189,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_InputPrefillsPicksClampsStoresAndReturns()
+        public void InputPrefillsPicksClampsStoresAndReturns()
         {
             ResultData newest = new ResultData(new InputData(1995, 6, 15, Sex.Female, Blood.AB), new InputData(1988, 2, 3, Sex.Male, Blood.B), 1, "a b c d", 1, 1, 1, "m", "t", "h");
             Saved(RuleTests.Result(10, 1), newest);
@@ -231,7 +231,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_HeartsThatMeetFuseForAnExtraPoint()
+        public void HeartsThatMeetFuseForAnExtraPoint()
         {
             InputDataValue input = new InputDataValue();
             InputDataValue.SetSelfValue(input, 2000, 1, 1, Sex.Male, Blood.A);
@@ -260,7 +260,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_ResultComputesTheScoresAndSavesThroughTheAd()
+        public void ResultComputesTheScoresAndSavesThroughTheAd()
         {
             Saved();
             Title();
@@ -288,7 +288,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_RegisterNamesTheResultInTheSaveFile()
+        public void RegisterNamesTheResultInTheSaveFile()
         {
             ToRegister();
             Assert.Contains("RegisterButton [disabled]", App.Show());
@@ -304,7 +304,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_ContinueModeShowsTheChosenResultAtOnce()
+        public void ContinueModeShowsTheChosenResultAtOnce()
         {
             ResultData r = RuleTests.Result(42, 2);
             r.loveComment = DBUtil.loveCommentTable[2, 3];
@@ -329,7 +329,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_ListSortsLocksSwipesAndDeletes()
+        public void ListSortsLocksSwipesAndDeletes()
         {
             ResultData swiped = RuleTests.Result(90, 2);
             Saved(RuleTests.Result(50, 1, true), RuleTests.Result(70, 3), swiped);
@@ -367,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_MarriageGivesRateCommentAndPartnerPairs()
+        public void MarriageGivesRateCommentAndPartnerPairs()
         {
             Saved(RuleTests.Result(42, 2));
             Title();
@@ -415,7 +415,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_MainSceneOpensPopupsAndSwitchesScenes()
+        public void MainSceneOpensPopupsAndSwitchesScenes()
         {
             Saved(RuleTests.Result(42, 2));
             Title(true);
@@ -433,7 +433,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_SavingWritesJsonKeepsOutMalformedFilesAndDeletes()
+        public void SavingWritesJsonKeepsOutMalformedFilesAndDeletes()
         {
             ResultData r = Saved(RuleTests.Result(42, 2));
             Title();
@@ -455,7 +455,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_DataTestScriptLogsItsValue()
+        public void DataTestScriptLogsItsValue()
         {
             GameObject go = new GameObject("DataTest");
             go.AddComponent<DataTestScript>();
@@ -465,7 +465,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_AdButtonsShowWhenLoadedRewardAndReload()
+        public void AdButtonsShowWhenLoadedRewardAndReload()
         {
             Saved(RuleTests.Result(42, 2));
             Title();
@@ -511,7 +511,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_PickerDemoSwitchesScenesAndFillsItsPickers()
+        public void PickerDemoSwitchesScenesAndFillsItsPickers()
         {
             ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --data \"" + Path.Combine(App.Data, "demo") + "\" --scene PickerDemo")
             {
@@ -566,7 +566,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_TallScreensUseTheIphoneXLayoutAndTapsShowTheTouchEffect()
+        public void TallScreensUseTheIphoneXLayoutAndTapsShowTheTouchEffect()
         {
             EngineHost.SetScreen(1125, 2436);
             try
